@@ -9,6 +9,8 @@ public class CharacterControl : MonoBehaviour
 
 	public float moveSpeed;
     public float fireSpeed;
+    public GameObject projectile;
+    private double lastFired;
     public GameObject health1;
     public GameObject health2;
     public GameObject health3;
@@ -32,6 +34,12 @@ public class CharacterControl : MonoBehaviour
         // Moving through the rigidbody in FixedUpdate keeps the ship in step with physics. Each
         // axis moves at moveSpeed, so diagonal input is faster overall.
         rb2D.MovePosition(rb2D.position + velocity * Time.fixedDeltaTime);
+
+        // firing while space is held, fireSpeed shots a second
+        if (Input.GetKey(KeyCode.Space) && Time.time > 1f / fireSpeed + lastFired){
+            lastFired = Time.time;
+            Instantiate(projectile, transform.position, transform.rotation);
+        }
 
         // changing player ship rotation
         if (Input.GetAxisRaw("Horizontal") < 0f){
