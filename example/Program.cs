@@ -160,11 +160,15 @@ static class Program
         TurretEnemyController turret = enemy.GetComponent<TurretEnemyController>();
         if (turret != null)
             Show($"TurretEnemy at {enemy.transform.position}, turret rotation z {turret.turret.transform.rotation.z:F2}");
+        GameObject[] shots = GameObject.FindGameObjectsWithTag("PlayerProjectile");
         for (int hits = 1; hits <= (kind == "BossEnemy" ? 10 : 1); hits++)
         {
-            Scenes.Meet(enemy, Tagged("PlayerProjectile"));
+            Scenes.Meet(enemy, shots[hits - 1]);
             if (hits == 9)
-                Show("Boss lives after 9 hits: " + (enemy != null));
+            {
+                Engine.Frame();
+                Show("Boss still there after 9 hits: " + (enemy != null));
+            }
         }
         shotDown.Add(kind);
         Show($"{kind} shot down; {Field}; level {GameManager.manager.playerLevel}");

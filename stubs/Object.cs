@@ -170,8 +170,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) => angle += z;
-
-        internal override Component Clone() => throw new InvalidOperationException();
     }
 
     public class MonoBehaviour : Component

@@ -253,6 +253,7 @@ public class GameTests
         GameObject basic = Enemy("BasicEnemy"), steering = Enemy("SteeringEnemy"), turret = Enemy("TurretEnemy"), side = Enemy("SideEnemyLeft");
         float turretZ = turret.GetComponent<TurretEnemyController>().turret.transform.rotation.z;
         Engine.Run(1f);
+        Assert.Equal(turretZ, turret.GetComponent<TurretEnemyController>().turret.transform.rotation.z, 3);
         Assert.Equal(4f, basic.transform.position.y, 1);
         Assert.NotEqual(0f, steering.transform.position.x);
         Assert.False(steering.GetComponent<SteeringEnemyController>().enemyShipNormal.enabled);
@@ -295,7 +296,6 @@ public class GameTests
     public void TheBossTakes10ShotsThenTheLevelRises()
     {
         Click("New Game");
-        Game.DamagePlayer();
         GameObject boss = Enemy("BossEnemy");
         Engine.Frame();
         for (int i = 0; i < 9; i++)
