@@ -20,7 +20,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
+            GameObject source = Owner(original);
             var map = new Dictionary<Object, Object>();
             GameObject copy = source.Copy(null, map);
             copy.name = source.name + "(Clone)";
@@ -35,13 +35,16 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f)
         {
-            Engine.doomed.Add((obj as GameObject ?? ((Component)obj).gameObject, Time.time + t));
+            Engine.doomed.Add((Owner(obj), Time.time + t));
         }
 
         public static void DontDestroyOnLoad(Object obj)
         {
-            (obj as GameObject ?? ((Component)obj).gameObject).kept = true;
+            Owner(obj).kept = true;
         }
+
+        // The object itself, or the object a component sits on.
+        private static GameObject Owner(Object obj) => obj as GameObject ?? ((Component)obj).gameObject;
     }
 
     public class GameObject : Object
