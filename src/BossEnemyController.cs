@@ -40,7 +40,8 @@ public class BossEnemyController : MonoBehaviour
             bossHP -= 1;
             // Killing the boss heals the player, adds 1000 points and raises the level, which
             // saves and spawns the next wave.
-            if (bossHP <= 0){
+            // Only the shot that brings bossHP to 0 counts, not a second one in the same step.
+            if (bossHP == 0){
                 GameManager.manager.HealPlayer();
                 GameManager.manager.IncreaseScore(1000);
                 GameManager.manager.IncreaseLevel();

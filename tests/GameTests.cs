@@ -302,6 +302,8 @@ public class GameTests
             Scenes.Meet(boss, Spawn(Scenes.playerProjectile));
         Engine.Frame();
         Assert.NotNull(boss);
+        // Two shots in the same step: the boss is rewarded once.
+        Scenes.Meet(boss, Spawn(Scenes.playerProjectile));
         Scenes.Meet(boss, Spawn(Scenes.playerProjectile));
         Engine.Frame();
         Gone(boss);
